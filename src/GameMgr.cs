@@ -9,7 +9,7 @@ public class GameMgr : MonoBehaviour
     public Button ChangeGrayBtn = null ;
     private bool m_IsCatImg = true ;
     private GameObject m_Cube_TexAddColor = null ;
-    private MeshRenderer[] m_CubeSMRList = null ;
+    private MeshRenderer[] m_CubeMRList = null ;
     static public Shader g_CubeDefaultShader ;
     static public Shader g_MyUnlitAlphaShader ;
     private Color m_CalcColor ;
@@ -28,12 +28,12 @@ public class GameMgr : MonoBehaviour
     void Start() {
         m_Cube_TexAddColor = GameObject.Find("Cube_TexAddColor");
         if ( m_Cube_TexAddColor != null ) {
-            m_CubeSMRList = m_Cube_TexAddColor.GetComponentsInChildren<MeshRenderer>();
+            m_CubeMRList = m_Cube_TexAddColor.GetComponentsInChildren<MeshRenderer>();
         }
-        if ( m_CubeSMRList != null && 0 < m_CubeSMRList.Length ) {
+        if ( m_CubeMRList != null && 0 < m_CubeMRList.Length ) {
             // The first renderer's shader is taken as the default for every cube renderer;
             // restoring after damage puts this one shader back on all of them.
-            g_CubeDefaultShader = m_CubeSMRList[0].material.shader ;
+            g_CubeDefaultShader = m_CubeMRList[0].material.shader ;
         }
         g_MyUnlitAlphaShader = Shader.Find("Unlit/MyTransparent");
         m_CalcColor = new Color(1,0,0,1);
@@ -87,14 +87,14 @@ public class GameMgr : MonoBehaviour
         // Flash lasts 0.15 seconds of frame time; pressing again during the flash restarts it
         // rather than stacking.
         m_DamageTimer = 0.15f ;
-        for ( int ii=0; ii<m_CubeSMRList.Length; ii++ ) {
+        for ( int ii=0; ii<m_CubeMRList.Length; ii++ ) {
             if ( g_MyUnlitAlphaShader != null ) {
-                if ( m_CubeSMRList[ii].material.shader != g_MyUnlitAlphaShader ) {
-                    m_CubeSMRList[ii].material.shader = g_MyUnlitAlphaShader ;
+                if ( m_CubeMRList[ii].material.shader != g_MyUnlitAlphaShader ) {
+                    m_CubeMRList[ii].material.shader = g_MyUnlitAlphaShader ;
                 }
                 // The tint is set only when the alpha shader was found, since _AddColor belongs to
                 // that shader.
-                m_CubeSMRList[ii].material.SetColor("_AddColor", m_CalcColor);
+                m_CubeMRList[ii].material.SetColor("_AddColor", m_CalcColor);
             }
         }
     }                                           
@@ -104,9 +104,9 @@ public class GameMgr : MonoBehaviour
         if ( 0 < m_DamageTimer ) {   
             m_DamageTimer -= Time.deltaTime;
             if ( m_DamageTimer <= 0 ) {
-                for ( int ii=0; ii<m_CubeSMRList.Length; ii++ ) {
-                    if ( g_CubeDefaultShader != null && m_CubeSMRList[ii].material.shader != g_CubeDefaultShader ) {
-                        m_CubeSMRList[ii].material.shader = g_CubeDefaultShader ;
+                for ( int ii=0; ii<m_CubeMRList.Length; ii++ ) {
+                    if ( g_CubeDefaultShader != null && m_CubeMRList[ii].material.shader != g_CubeDefaultShader ) {
+                        m_CubeMRList[ii].material.shader = g_CubeDefaultShader ;
                     }
                 }
             }
@@ -122,9 +122,9 @@ public class GameMgr : MonoBehaviour
         } else {
             disTexture = (Texture)Resources.Load("m0367");
         }
-        if ( m_CubeSMRList != null ) {
-            for ( int ii=0; ii<m_CubeSMRList.Length ; ii++ ) {
-                m_CubeSMRList[ii].material.mainTexture = disTexture;   
+        if ( m_CubeMRList != null ) {
+            for ( int ii=0; ii<m_CubeMRList.Length ; ii++ ) {
+                m_CubeMRList[ii].material.mainTexture = disTexture;   
             }   
         }          
     }
